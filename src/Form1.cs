@@ -16,6 +16,8 @@ namespace WindowsApplication2
 		private System.Windows.Forms.MenuItem menuItem1;
 		private System.Windows.Forms.MenuItem menuItem2;
 		private System.Windows.Forms.MenuItem menuItem5;
+		private System.Windows.Forms.MenuItem menuItem7;
+		private System.Windows.Forms.MenuItem menuItem4;
 		private System.Windows.Forms.GroupBox groupBox1;
 		private System.Windows.Forms.GroupBox groupBox2;
 		private System.Windows.Forms.GroupBox groupBox3;
@@ -70,7 +72,7 @@ namespace WindowsApplication2
 				comPort=Convert.ToInt16(tempHold);
 				settings.Close();
 				// Reset Retardation to 0
-				SetVControl(0.0M);
+				SetVControl(0.0M, comPort);
 			}
 			catch
 			{
@@ -105,6 +107,8 @@ namespace WindowsApplication2
 			this.menuItem1 = new System.Windows.Forms.MenuItem();
 			this.menuItem5 = new System.Windows.Forms.MenuItem();
 			this.menuItem2 = new System.Windows.Forms.MenuItem();
+			this.menuItem7 = new System.Windows.Forms.MenuItem();
+			this.menuItem4 = new System.Windows.Forms.MenuItem();
 			this.menuItem3 = new System.Windows.Forms.MenuItem();
 			this.menuItem6 = new System.Windows.Forms.MenuItem();
 			this.frequency = new System.Windows.Forms.Label();
@@ -238,7 +242,9 @@ namespace WindowsApplication2
 			this.menuItem1.Index = 0;
 			this.menuItem1.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					  this.menuItem5,
-																					  this.menuItem2});
+																					  this.menuItem2,
+																					  this.menuItem7,
+																					  this.menuItem4});
 			this.menuItem1.Text = "Settings";
 			// 
 			// menuItem5
@@ -252,6 +258,18 @@ namespace WindowsApplication2
 			this.menuItem2.Index = 1;
 			this.menuItem2.Text = "V Control";
 			this.menuItem2.Click += new System.EventHandler(this.menuItem2_Click);
+			// 
+			// menuItem7
+			// 
+			this.menuItem7.Index = 2;
+			this.menuItem7.Text = "Advanced Servo";
+			this.menuItem7.Click += new System.EventHandler(this.menuItem7_Click);
+			// 
+			// menuItem4
+			// 
+			this.menuItem4.Index = 3;
+			this.menuItem4.Text = "Advanced Wavelength";
+			this.menuItem4.Click += new System.EventHandler(this.menuItem3_Click);
 			// 
 			// menuItem3
 			// 
@@ -526,7 +544,7 @@ namespace WindowsApplication2
 			if ( volts < 4.85M ) // in volts
 			{
 				// set Control Voltage
-				SetVControl(volts);
+				SetVControl(volts, comPort);
 				return 0;
 			}
 			return -1;
@@ -736,7 +754,7 @@ namespace WindowsApplication2
 		/// <summary>
 		/// Set Voltage Control on the C90
 		/// </summary>
-		public int SetVControl(decimal voltage)
+		public static int SetVControl(decimal voltage, int comPort)
 		{
 			uint numBytesWritten;
 
@@ -759,7 +777,7 @@ namespace WindowsApplication2
 			}
 			buffer[limit+1]=13;//0xD CR
 			// Open Com Port
-			IntPtr Verror = OpenCOM();
+			IntPtr Verror = OpenCOM(comPort);
 
 			if (!Win32Com.WriteFile(Verror,buffer,(uint) (limit +2),out numBytesWritten,IntPtr.Zero))
 			{
@@ -817,7 +835,7 @@ namespace WindowsApplication2
 			buffer[1]=(byte) 63;
 			buffer[2]=(byte) 13;
 
-			IntPtr Verror = OpenCOM();
+			IntPtr Verror = OpenCOM(comPort);
 				
 			if (!Win32Com.WriteFile(Verror,buffer,3,out numBytesWritten,IntPtr.Zero))
 			{
@@ -882,7 +900,7 @@ namespace WindowsApplication2
 			buffer[1]=(byte) 70; //F
 			buffer[2]=(byte) 13;
 
-			IntPtr Verror = OpenCOM();
+			IntPtr Verror = OpenCOM(comPort);
 				
 			if (!Win32Com.WriteFile(Verror,buffer,3,out numBytesWritten,IntPtr.Zero))
 			{
@@ -1004,7 +1022,7 @@ namespace WindowsApplication2
 		/// <summary>
 		/// convenience method for opening com port. Returns an error to be assigned.
 		/// </summary>
-		IntPtr OpenCOM()
+		static IntPtr OpenCOM(int comPort)
 		{
 			// The port is opened and closed again for every command. 0xC0000000 asks for read and
 			// write access, share mode 0 opens it exclusively, and 3 opens an existing device

@@ -12,10 +12,7 @@ namespace PemControl.Tests
 		{
 			using (Pem pem = new Pem())
 			{
-				Controller com1 = pem.Controller();
-				pem.Show();
-				com1.Next();
-				com1.Next();
+				Controller com1 = pem.Start();
 				pem.Get<NumericUpDown>("retardation").Value = 0.5M;
 				com1.Next();
 				MenuItem advanced = pem.Form.Menu.MenuItems[0].MenuItems[0];
@@ -63,10 +60,7 @@ namespace PemControl.Tests
 		{
 			using (Pem pem = new Pem())
 			{
-				Controller com1 = pem.Controller();
-				pem.Show();
-				com1.Next();
-				com1.Next();
+				Controller com1 = pem.Start();
 				string sent = null, failed = null;
 				Pem.OnDialog<Form2>(dialog =>
 				{
@@ -90,8 +84,7 @@ namespace PemControl.Tests
 		{
 			using (Pem pem = new Pem())
 			{
-				pem.Controller();
-				pem.Show();
+				pem.Start();
 				string name = null, version = null;
 				Pem.OnDialog<Form6>(dialog =>
 				{
@@ -110,8 +103,7 @@ namespace PemControl.Tests
 		{
 			using (Pem pem = new Pem())
 			{
-				pem.Controller();
-				pem.Show();
+				pem.Start();
 				pem.Get<ComboBox>("retardationUnits").SelectedIndex = 2;
 				pem.Get<NumericUpDown>("retardation").Value = 90M;
 				pem.Get<ComboBox>("wavelengthUnits").SelectedIndex = 1;

@@ -38,10 +38,7 @@ namespace PemControl.Tests
 		{
 			using (Pem pem = new Pem())
 			{
-				Controller com1 = pem.Controller();
-				pem.Show();
-				com1.Next();
-				com1.Next();
+				Controller com1 = pem.Start();
 				pem.Get<NumericUpDown>("retardation").Value = 0.5M;
 				Assert.Equal("V2.4005", com1.Next());
 				TrackBar trackBar = pem.Get<TrackBar>("retardationTrackBar");
@@ -59,10 +56,7 @@ namespace PemControl.Tests
 		{
 			using (Pem pem = new Pem())
 			{
-				Controller com1 = pem.Controller();
-				pem.Show();
-				com1.Next();
-				com1.Next();
+				Controller com1 = pem.Start();
 				pem.Get<NumericUpDown>("retardation").Value = 0.5M;
 				com1.Next();
 				pem.Get<NumericUpDown>("wavelength").Value = 700M;
@@ -82,10 +76,7 @@ namespace PemControl.Tests
 		{
 			using (Pem pem = new Pem())
 			{
-				Controller com1 = pem.Controller();
-				pem.Show();
-				com1.Next();
-				com1.Next();
+				Controller com1 = pem.Start();
 				NumericUpDown wavelength = pem.Get<NumericUpDown>("wavelength");
 				wavelength.Value = 638.6M;
 				com1.Next();
@@ -103,8 +94,7 @@ namespace PemControl.Tests
 		{
 			using (Pem pem = new Pem())
 			{
-				pem.Controller();
-				pem.Show();
+				pem.Start();
 				NumericUpDown wavelength = pem.Get<NumericUpDown>("wavelength");
 				ComboBox wavelengthUnits = pem.Get<ComboBox>("wavelengthUnits");
 				wavelengthUnits.SelectedIndex = 1;
@@ -141,10 +131,7 @@ namespace PemControl.Tests
 		{
 			using (Pem pem = new Pem())
 			{
-				Controller com1 = pem.Controller();
-				pem.Show();
-				com1.Next();
-				com1.Next();
+				Controller com1 = pem.Start();
 				pem.Get<ComboBox>("harmonic").SelectedIndex = 1;
 				Assert.Equal("2F", com1.Next());
 			}
@@ -155,8 +142,7 @@ namespace PemControl.Tests
 		{
 			using (Pem pem = new Pem())
 			{
-				Controller com1 = pem.Controller();
-				pem.Show();
+				Controller com1 = pem.Start();
 				Label frequency = pem.Get<Label>("frequency");
 				pem.Get<CheckBox>("updateFreqCheckBox").Checked = true;
 				Stopwatch watch = Stopwatch.StartNew();
@@ -167,8 +153,6 @@ namespace PemControl.Tests
 				}
 				Assert.Equal("50000", frequency.Text);
 				Assert.True(watch.ElapsedMilliseconds > 4000);
-				com1.Next();
-				com1.Next();
 				Assert.Equal("F?", com1.Next());
 			}
 		}

@@ -79,6 +79,18 @@ namespace PemControl.Tests
 			return Form;
 		}
 
+		/// <summary>
+		/// Shows Form1 against a controller on COM1, past the V0.0 and 1F of the start.
+		/// </summary>
+		public Controller Start()
+		{
+			Controller com1 = Controller();
+			Show();
+			Assert.Equal("V0.0", com1.Next());
+			Assert.Equal("1F", com1.Next());
+			return com1;
+		}
+
 		public T Get<T>(string name) where T : Control
 		{
 			return Find<T>(Form, name);

@@ -52,7 +52,7 @@ namespace PemControl.Tests
 	{
 		public readonly string Folder = Path.Combine(Path.GetTempPath(), "pem-" + Guid.NewGuid().ToString("N"));
 		public Form1 Form;
-		Controller[] controllers = new Controller[0];
+		readonly System.Collections.Generic.List<Controller> controllers = new System.Collections.Generic.List<Controller>();
 
 		public Pem(string comIni = "1")
 		{
@@ -67,7 +67,7 @@ namespace PemControl.Tests
 		public Controller Controller(int port = 1)
 		{
 			Controller controller = new Controller(Folder, port);
-			controllers = controllers.Concat(new[] { controller }).ToArray();
+			controllers.Add(controller);
 			return controller;
 		}
 

@@ -68,9 +68,9 @@ namespace WindowsApplication2
 				// volts.
 				System.IO.StreamReader settings = System.IO.File.OpenText("com.ini");
 				string tempHold = settings.ReadLine();
+				settings.Close();
 				tempHold.ToString();
 				comPort=Convert.ToInt16(tempHold);
-				settings.Close();
 				// Reset Retardation to 0
 				SetVControl(0.0M, comPort);
 			}
@@ -635,7 +635,7 @@ namespace WindowsApplication2
 					}
 					else
 					{
-						wavelength.Maximum = (decimal) 6.0;
+						wavelength.Maximum = (decimal) 12.7;
 					}
 					wavelength.DecimalPlaces = 3;
 					wavelength.Increment = (decimal) 0.001;
@@ -647,9 +647,9 @@ namespace WindowsApplication2
 					}
 					else
 					{
-						// 1666.7 1/cm is 10000 / 6, the reciprocal of the 6 µm maximum. 166.67
-						// likewise matches 60 µm.
-						wavelength.Minimum = (decimal) 1666.7;
+						// 787.41 1/cm is about 10000 / 12.7, the reciprocal of the 12.7 µm maximum.
+						// 166.67 likewise matches 60 µm.
+						wavelength.Minimum = (decimal) 787.41;
 					}
 					wavelength.Maximum = 100000.0M;
 					wavelength.DecimalPlaces = 0;
@@ -764,16 +764,16 @@ namespace WindowsApplication2
 			int loop;
 			byte[] buffer = new byte[60];
 			buffer[0]=86; //v for value
-			// The text comes from ToString, so it follows the current culture's decimal separator.
-			if ( voltage.ToString().Length < 6)
+			// The text always takes a point as the decimal separator, whatever the culture.
+			if ( voltage.ToString(System.Globalization.CultureInfo.InvariantCulture).Length < 6)
 			{
-				limit = voltage.ToString().Length;
+				limit = voltage.ToString(System.Globalization.CultureInfo.InvariantCulture).Length;
 			}
 			for(loop = 0; loop < limit; loop ++)
 			{
 				// Characters past the sixth are cut off, not rounded. 2.40051… is sent as
 				// "2.4005".
-				buffer[loop +1]=(byte) voltage.ToString()[loop];
+				buffer[loop +1]=(byte) voltage.ToString(System.Globalization.CultureInfo.InvariantCulture)[loop];
 			}
 			buffer[limit+1]=13;//0xD CR
 			// Open Com Port
@@ -843,10 +843,10 @@ namespace WindowsApplication2
 				return;
 			}
 			// Reads accumulate until a CR byte arrives, since one reply can span several ReadFile
-			// calls.
+			// calls. A read that times out with nothing gives up.
 			while(!fnDone)
 			{
-				if (!Win32Com.ReadFile(Verror,curValue,(uint) curValue.Length,out numBytesRead,IntPtr.Zero))
+				if (!Win32Com.ReadFile(Verror,curValue,(uint) curValue.Length,out numBytesRead,IntPtr.Zero) || numBytesRead == 0)
 				{
 					Win32Com.CloseHandle(Verror);
 					return;
@@ -1040,10 +1040,10 @@ namespace WindowsApplication2
 				// Opening the port failed
 				return Verror;
 			}
-			// With both total timeouts at zero, a read ends once a gap of more than 100 ms follows
-			// received bytes.
+			// A read ends once a gap of more than 100 ms follows received bytes, or after one
+			// second with no reply.
 			CommTimeouts.ReadIntervalTimeout         = 100;
-			CommTimeouts.ReadTotalTimeoutConstant    = 0;
+			CommTimeouts.ReadTotalTimeoutConstant    = 1000;
 			CommTimeouts.ReadTotalTimeoutMultiplier  = 0;
 			// configure the Comm Port
 			if (Win32Com.GetCommState(Verror,ref sCom))
@@ -1069,13 +1069,13 @@ namespace WindowsApplication2
 			if(!Win32Com.SetCommState(Verror,ref sCom))
 			{
 				Win32Com.CloseHandle(Verror);
-				return Verror;
+				return new IntPtr(-1);
 			}
 
 			if(!Win32Com.SetCommTimeouts(Verror,ref CommTimeouts))
 			{
 				Win32Com.CloseHandle(Verror);
-				return Verror;
+				return new IntPtr(-1);
 			}
 			return Verror;
 		}

@@ -1,10 +1,11 @@
 // Replacement for the JH.CommBase serial library, which no package registry serves. It holds only
-// the members that this project calls. kernel32 is not here, so Win32Com does plain file I/O on the
+// the members that this project calls. kernel32 is not here, so Win32Com does plain file I/O, with poll for the read timeout, on the
 // file or device that the port name names in the working directory (on Linux a link to the serial
 // device, or to the pseudo-terminal of stubs/controller.py).
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.InteropServices;
 
 namespace JH.CommBase
 {
@@ -134,7 +135,21 @@ namespace JH.CommBase
 		}
 
 		/// <summary>
-		/// Waits for the first byte and returns what has arrived, up to numberOfBytesToRead bytes.
+		/// One file of a poll call.
+		/// </summary>
+		struct PollFd
+		{
+			public int Fd;
+			public short Events;
+			public short Revents;
+		}
+
+		[DllImport("libc")]
+		static extern int poll(PollFd[] fds, uint count, int timeout);
+
+		/// <summary>
+		/// Waits for the first byte, no longer than the total timeout when one is set, and returns what
+		/// has arrived, up to numberOfBytesToRead bytes; a timeout returns true with none.
 		/// </summary>
 		public static bool ReadFile(IntPtr handle, byte[] buffer, uint numberOfBytesToRead, out uint numberOfBytesRead, IntPtr overlapped)
 		{
@@ -143,6 +158,13 @@ namespace JH.CommBase
 			if (port == null)
 			{
 				return false;
+			}
+			uint total = port.Timeouts.ReadTotalTimeoutConstant + port.Timeouts.ReadTotalTimeoutMultiplier * numberOfBytesToRead;
+			// 1 is POLLIN: data can be read.
+			PollFd[] fds = { new PollFd { Fd = port.Stream.SafeFileHandle.DangerousGetHandle().ToInt32(), Events = 1 } };
+			if (total > 0 && poll(fds, 1, (int) total) == 0)
+			{
+				return true;
 			}
 			try
 			{

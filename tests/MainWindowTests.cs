@@ -154,6 +154,20 @@ namespace PemControl.Tests
 				Assert.Equal("50000", frequency.Text);
 				Assert.True(watch.ElapsedMilliseconds > 4000);
 				Assert.Equal("F?", com1.Next());
+
+				// A controller that never answers: the next tick gives up on its own, well before
+				// the controller resumes at 10 s.
+				Process.Start("kill", "-STOP " + com1.Process.Id).WaitForExit();
+				using (new System.Threading.Timer(delegate { Process.Start("kill", "-CONT " + com1.Process.Id); }, null, 10000, Timeout.Infinite))
+				{
+					watch.Restart();
+					while (watch.ElapsedMilliseconds < 7000)
+					{
+						Application.DoEvents();
+						Thread.Sleep(50);
+					}
+					Assert.True(watch.ElapsedMilliseconds < 9000);
+				}
 			}
 		}
 
@@ -168,6 +182,12 @@ namespace PemControl.Tests
 				Assert.Equal(0, Form1.SetVControl(1M, 1));
 				Assert.Equal("V1", com1.Next());
 				Assert.Equal(-1, Form1.SetVControl(1M, 3));
+				// A culture with a decimal comma still sends a point.
+				System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+				Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+				Form1.SetVControl(1.25M, 1);
+				Thread.CurrentThread.CurrentCulture = culture;
+				Assert.Equal("V1.25", com1.Next());
 			}
 		}
 	}

@@ -1,7 +1,7 @@
 // Replacement for the JH.CommBase serial library, which no package registry serves. It holds only
-// the members that this project calls. kernel32 is not here, so Win32Com does plain file I/O, with poll for the read timeout, on the
-// file or device that the port name names in the working directory (on Linux a link to the serial
-// device, or to the pseudo-terminal of stubs/controller.py).
+// the members that this project calls. kernel32 is not here, so Win32Com does plain file I/O, with
+// poll for the read timeout, on the file or device that the port name names in the working
+// directory (on Linux a link to the serial device, or to the pseudo-terminal of stubs/controller.py).
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -496,7 +496,7 @@ namespace WindowsApplication2
 			decimal aphaPIDC = (decimal) 0.000759;
 			decimal PIDCF = (decimal) ( -69.9 );
 			// Unit index 0 of retardationUnits is λ, so this value is in waves.
-			decimal rtd_val_radians = rtd_convert(retardation.Value,oldRetUnits,0); // make retardation radians
+			decimal rtd_val_waves = rtd_convert(retardation.Value,oldRetUnits,0); // make retardation waves
 			// Unit index 0 of wavelengthUnits is nm.
 			decimal wav_val_nm = wav_convert(wavelength.Value,oldWavUnits,0);	// make wavelength nm
 			decimal volts = 0;
@@ -510,32 +510,32 @@ namespace WindowsApplication2
 					PIDCF = (decimal) 63.4;
 					// Example for headType 0 with 0.5 λ at 632.8 nm: 0.01 * 0.5 * (632.8 - 63.4) /
 					// 1.186 ≈ 2.4005 V.
-					volts = aphaPIDC * rtd_val_radians * ( wav_val_nm - PIDCF ) / 1.186M;
+					volts = aphaPIDC * rtd_val_waves * ( wav_val_nm - PIDCF ) / 1.186M;
 					break; 
 				case 2:  //PEM-90/90XP
 					aphaPIDC = (decimal) 0.0025;
 					PIDCF = 0;
-					volts = aphaPIDC * rtd_val_radians * ( wav_val_nm - PIDCF ) / 0.989M;
+					volts = aphaPIDC * rtd_val_waves * ( wav_val_nm - PIDCF ) / 0.989M;
 					break; 
 				case 3:  //MAX PEM-100
 					aphaPIDC = (decimal) 0.000833;
 					PIDCF = 0;
-					volts = aphaPIDC * rtd_val_radians * ( wav_val_nm - PIDCF ) / 1.098M;
+					volts = aphaPIDC * rtd_val_waves * ( wav_val_nm - PIDCF ) / 1.098M;
 					break; 
 				case 4:
 					aphaPIDC = (decimal) 0.00125;
 					PIDCF = 0;
-					volts = aphaPIDC * rtd_val_radians * ( wav_val_nm - PIDCF ) / 0.659M;
+					volts = aphaPIDC * rtd_val_waves * ( wav_val_nm - PIDCF ) / 0.659M;
 					break; 
 				case 5:  // OEM-Series
 					aphaPIDC = (decimal) 0.0003138;
 					PIDCF = 0;
-					volts = aphaPIDC * rtd_val_radians * ( wav_val_nm - PIDCF ) / 0.9929M;
+					volts = aphaPIDC * rtd_val_waves * ( wav_val_nm - PIDCF ) / 0.9929M;
 					break; 
 				case 6:  // Hemi
 					aphaPIDC = (decimal) 0.01;
 					PIDCF = (decimal) 63.4;
-					volts = aphaPIDC * rtd_val_radians * ( wav_val_nm - PIDCF ) / 1.186M;
+					volts = aphaPIDC * rtd_val_waves * ( wav_val_nm - PIDCF ) / 1.186M;
 					break; 
 			} // end of switch
 
@@ -777,14 +777,14 @@ namespace WindowsApplication2
 			}
 			buffer[limit+1]=13;//0xD CR
 			// Open Com Port
-			IntPtr Verror = OpenCOM(comPort);
+			IntPtr portHandle = OpenCOM(comPort);
 
-			if (!Win32Com.WriteFile(Verror,buffer,(uint) (limit +2),out numBytesWritten,IntPtr.Zero))
+			if (!Win32Com.WriteFile(portHandle,buffer,(uint) (limit +2),out numBytesWritten,IntPtr.Zero))
 			{
-				Win32Com.CloseHandle(Verror);
+				Win32Com.CloseHandle(portHandle);
 				return -1;
 			}
-			Win32Com.CloseHandle(Verror);
+			Win32Com.CloseHandle(portHandle);
 			return 0;
 		}
 
@@ -835,20 +835,20 @@ namespace WindowsApplication2
 			buffer[1]=(byte) 63;
 			buffer[2]=(byte) 13;
 
-			IntPtr Verror = OpenCOM(comPort);
+			IntPtr portHandle = OpenCOM(comPort);
 				
-			if (!Win32Com.WriteFile(Verror,buffer,3,out numBytesWritten,IntPtr.Zero))
+			if (!Win32Com.WriteFile(portHandle,buffer,3,out numBytesWritten,IntPtr.Zero))
 			{
-				Win32Com.CloseHandle(Verror);
+				Win32Com.CloseHandle(portHandle);
 				return;
 			}
 			// Reads accumulate until a CR byte arrives, since one reply can span several ReadFile
 			// calls. A read that times out with nothing gives up.
 			while(!fnDone)
 			{
-				if (!Win32Com.ReadFile(Verror,curValue,(uint) curValue.Length,out numBytesRead,IntPtr.Zero) || numBytesRead == 0)
+				if (!Win32Com.ReadFile(portHandle,curValue,(uint) curValue.Length,out numBytesRead,IntPtr.Zero) || numBytesRead == 0)
 				{
-					Win32Com.CloseHandle(Verror);
+					Win32Com.CloseHandle(portHandle);
 					return;
 				}
 				for(loop = 0; loop < numBytesRead; loop ++)
@@ -863,7 +863,7 @@ namespace WindowsApplication2
 			}
 			// update screen with current values
 			frequency.Text = curVal.Trim('\r').Trim('\n');
-			Win32Com.CloseHandle(Verror);
+			Win32Com.CloseHandle(portHandle);
 		}
 
 		private void updateFreqCheckBox_CheckedChanged(object sender, System.EventArgs e)
@@ -900,16 +900,16 @@ namespace WindowsApplication2
 			buffer[1]=(byte) 70; //F
 			buffer[2]=(byte) 13;
 
-			IntPtr Verror = OpenCOM(comPort);
+			IntPtr portHandle = OpenCOM(comPort);
 				
-			if (!Win32Com.WriteFile(Verror,buffer,3,out numBytesWritten,IntPtr.Zero))
+			if (!Win32Com.WriteFile(portHandle,buffer,3,out numBytesWritten,IntPtr.Zero))
 			{
-				Win32Com.CloseHandle(Verror);
+				Win32Com.CloseHandle(portHandle);
 				return;
 			}
 			// update screen with current values
 			frequency.Text = curVal;
-			Win32Com.CloseHandle(Verror);
+			Win32Com.CloseHandle(portHandle);
 		}
 
 		private void label1_Click(object sender, System.EventArgs e)
@@ -1020,7 +1020,7 @@ namespace WindowsApplication2
 		}
 
 		/// <summary>
-		/// convenience method for opening com port. Returns an error to be assigned.
+		/// convenience method for opening com port. Returns the port handle, or the invalid handle (-1) on failure.
 		/// </summary>
 		static IntPtr OpenCOM(int comPort)
 		{
@@ -1030,15 +1030,15 @@ namespace WindowsApplication2
 			string portName = "COM" + comPort.ToString();
 			Win32Com.DCB sCom = new Win32Com.DCB(); 
 			Win32Com.COMMTIMEOUTS CommTimeouts = new Win32Com.COMMTIMEOUTS(); 	
-			IntPtr Verror;
+			IntPtr portHandle;
 			// open the com port.
-			Verror = Win32Com.CreateFile(portName,0xC0000000,0,IntPtr.Zero,
+			portHandle = Win32Com.CreateFile(portName,0xC0000000,0,IntPtr.Zero,
 				3,0,IntPtr.Zero);
 			// On failure the invalid handle is returned as is.
-			if (Verror.ToInt32() == -1)
+			if (portHandle.ToInt32() == -1)
 			{
 				// Opening the port failed
-				return Verror;
+				return portHandle;
 			}
 			// A read ends once a gap of more than 100 ms follows received bytes, or after one
 			// second with no reply.
@@ -1046,7 +1046,7 @@ namespace WindowsApplication2
 			CommTimeouts.ReadTotalTimeoutConstant    = 1000;
 			CommTimeouts.ReadTotalTimeoutMultiplier  = 0;
 			// configure the Comm Port
-			if (Win32Com.GetCommState(Verror,ref sCom))
+			if (Win32Com.GetCommState(portHandle,ref sCom))
 			{
 				// This sets 2400 baud, 8 data bits, no parity and one stop bit (0 selects one).
 				sCom.BaudRate = 2400;
@@ -1066,18 +1066,18 @@ namespace WindowsApplication2
 					);
 			}
 
-			if(!Win32Com.SetCommState(Verror,ref sCom))
+			if(!Win32Com.SetCommState(portHandle,ref sCom))
 			{
-				Win32Com.CloseHandle(Verror);
+				Win32Com.CloseHandle(portHandle);
 				return new IntPtr(-1);
 			}
 
-			if(!Win32Com.SetCommTimeouts(Verror,ref CommTimeouts))
+			if(!Win32Com.SetCommTimeouts(portHandle,ref CommTimeouts))
 			{
-				Win32Com.CloseHandle(Verror);
+				Win32Com.CloseHandle(portHandle);
 				return new IntPtr(-1);
 			}
-			return Verror;
+			return portHandle;
 		}
 
 		#region Misc Button Routines

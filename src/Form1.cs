@@ -653,7 +653,7 @@ namespace WindowsApplication2
 					}
 					wavelength.Maximum = 100000.0M;
 					wavelength.DecimalPlaces = 0;
-					wavelength.Increment = (decimal) 1;
+					wavelength.Increment = 1;
 					break;
 			}
 		}
@@ -676,17 +676,17 @@ namespace WindowsApplication2
 		{
 			// This maps trackbar positions 0..10000 linearly onto the current range. With the λ
 			// range 0..1, position 2500 gives 0.25.
-			retardation.Value = ((decimal) (retardation.Maximum - retardation.Minimum) 
-				/ (decimal) retardationTrackBar.Maximum)
-				* (decimal) retardationTrackBar.Value + retardation.Minimum;
+			retardation.Value = ((retardation.Maximum - retardation.Minimum) 
+				/ retardationTrackBar.Maximum)
+				* retardationTrackBar.Value + retardation.Minimum;
 
 		}
 
 		private void wavelengthTrackBar_Scroll(object sender, System.EventArgs e)
 		{
-			wavelength.Value = ((decimal) (wavelength.Maximum - wavelength.Minimum) 
-				/ (decimal) wavelengthTrackBar.Maximum)
-				* (decimal) wavelengthTrackBar.Value + wavelength.Minimum;	
+			wavelength.Value = ((wavelength.Maximum - wavelength.Minimum) 
+				/ wavelengthTrackBar.Maximum)
+				* wavelengthTrackBar.Value + wavelength.Minimum;	
 		}
 		#endregion
 
@@ -708,15 +708,15 @@ namespace WindowsApplication2
 				case 0:  // Lambda
 					// Example: 0.25 λ is 1.5708 rad or 90°.
 					if ( unitOut == 1 ){ rtdConversionVal = (decimal)6.28318530 * oldValue;}
-					if ( unitOut == 2 ){ rtdConversionVal = (decimal)360 * oldValue;}
+					if ( unitOut == 2 ){ rtdConversionVal = 360 * oldValue;}
 					break;
 				case 1:  // Radians
 					if ( unitOut == 0 ){ rtdConversionVal = oldValue / (decimal)6.28318530;}
-					if ( unitOut == 2 ){ rtdConversionVal = oldValue * (decimal) 360 / (decimal)6.28318530;}
+					if ( unitOut == 2 ){ rtdConversionVal = oldValue * 360 / (decimal)6.28318530;}
 					break;
 				case 2:  // Degrees
-					if ( unitOut == 0 ){ rtdConversionVal = oldValue / (decimal) 360;}
-					if ( unitOut == 1 ){ rtdConversionVal = oldValue * 2 * (decimal)3.14159265 / (decimal) 360 ;}
+					if ( unitOut == 0 ){ rtdConversionVal = oldValue / 360;}
+					if ( unitOut == 1 ){ rtdConversionVal = oldValue * 2 * PI / 360 ;}
 					break;
 			} // end switch 1
 			return rtdConversionVal;
@@ -741,7 +741,7 @@ namespace WindowsApplication2
 					break;
 				case 1:  // Micron
 					if ( unitOut == 0 ){ wavConversionVal = oldValue * 1000;}
-					if ( unitOut == 2 ){ wavConversionVal = (decimal) 10000 / oldValue;}
+					if ( unitOut == 2 ){ wavConversionVal = 10000 / oldValue;}
 					break;
 				case 2:  // Invs CM
 					if ( unitOut == 0 ){ wavConversionVal = 10000000 / oldValue;}
@@ -832,8 +832,8 @@ namespace WindowsApplication2
 			byte[] buffer = new byte[60];
 			// The query is "F?" followed by CR.
 			buffer[0]=70; //F for read Frequency
-			buffer[1]=(byte) 63;
-			buffer[2]=(byte) 13;
+			buffer[1]=63;
+			buffer[2]=13;
 
 			IntPtr portHandle = OpenCOM(comPort);
 				
@@ -855,7 +855,7 @@ namespace WindowsApplication2
 				{
 					// convert byte to string
 					curVal = curVal + (char) curValue[loop];
-					if (curValue[loop] == (byte) 13)
+					if (curValue[loop] == 13)
 					{
 						fnDone = true;
 					}
@@ -891,14 +891,14 @@ namespace WindowsApplication2
 			// Only 1 and 2 set the first byte. Any other value sends a zero byte before "F".
 			if (harmonic == 1)
 			{
-				buffer[0]=(byte) 49; //1
+				buffer[0]=49; //1
 			}
 			if (harmonic == 2)
 			{
-				buffer[0]=(byte) 50; //2
+				buffer[0]=50; //2
 			}
-			buffer[1]=(byte) 70; //F
-			buffer[2]=(byte) 13;
+			buffer[1]=70; //F
+			buffer[2]=13;
 
 			IntPtr portHandle = OpenCOM(comPort);
 				

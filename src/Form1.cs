@@ -564,8 +564,7 @@ namespace WindowsApplication2
 
 		private void retardationUnits_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			decimal rtdTempVal = 0;
-			rtdTempVal = rtd_convert(retardation.Value,oldRetUnits, retardationUnits.SelectedIndex);
+			decimal rtdTempVal = rtd_convert(retardation.Value,oldRetUnits, retardationUnits.SelectedIndex);
 
 			// The range is widened before assigning the converted value because NumericUpDown
 			// rejects a Value outside Minimum..Maximum.
@@ -601,8 +600,7 @@ namespace WindowsApplication2
 
 		private void wavelengthUnits_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			decimal wavTempVal = 0;
-			wavTempVal = wav_convert(wavelength.Value,oldWavUnits, wavelengthUnits.SelectedIndex);
+			decimal wavTempVal = wav_convert(wavelength.Value,oldWavUnits, wavelengthUnits.SelectedIndex);
 
 			// The range is widened so that any converted value fits before it is assigned; the
 			// case below then narrows it.
@@ -885,7 +883,6 @@ namespace WindowsApplication2
 		private void changeHarmonic(int harmonic)
 		{
 			uint numBytesWritten;
-			string curVal = "";
 
 			byte[] buffer = new byte[60];
 			// Only 1 and 2 set the first byte. Any other value sends a zero byte before "F".
@@ -907,8 +904,8 @@ namespace WindowsApplication2
 				Win32Com.CloseHandle(portHandle);
 				return;
 			}
-			// update screen with current values
-			frequency.Text = curVal;
+			// clear the frequency on screen
+			frequency.Text = "";
 			Win32Com.CloseHandle(portHandle);
 		}
 
@@ -1000,8 +997,7 @@ namespace WindowsApplication2
 
 		private void menuItem7_Click(object sender, System.EventArgs e)
 		{
-			Form4 advServo = new 
-				Form4();
+			Form4 advServo = new Form4();
 			// Both values are passed in unit index 0, λ and nm.
 			advServo.retardation = rtd_convert(retardation.Value, retardationUnits.SelectedIndex,0);
 			advServo.retUnits = 0;

@@ -763,15 +763,16 @@ namespace WindowsApplication2
 			byte[] buffer = new byte[60];
 			buffer[0]=86; //v for value
 			// The text always takes a point as the decimal separator, whatever the culture.
-			if ( voltage.ToString(System.Globalization.CultureInfo.InvariantCulture).Length < 6)
+			string voltageText = voltage.ToString(System.Globalization.CultureInfo.InvariantCulture);
+			if ( voltageText.Length < 6)
 			{
-				limit = voltage.ToString(System.Globalization.CultureInfo.InvariantCulture).Length;
+				limit = voltageText.Length;
 			}
 			for(loop = 0; loop < limit; loop ++)
 			{
 				// Characters past the sixth are cut off, not rounded. 2.40051… is sent as
 				// "2.4005".
-				buffer[loop +1]=(byte) voltage.ToString(System.Globalization.CultureInfo.InvariantCulture)[loop];
+				buffer[loop +1]=(byte) voltageText[loop];
 			}
 			buffer[limit+1]=13;//0xD CR
 			// Open Com Port
